@@ -247,7 +247,7 @@ public partial class Game : Node
 				}
 				else
 				{
-					foreach(Label label in F.GetNode<GridContainer>("M").GetChildren())
+					foreach(Control label in F.GetNode<GridContainer>("M").GetChildren())
 					{
 						label.AddThemeColorOverride("color", new Color(1,1,1));
 					}
