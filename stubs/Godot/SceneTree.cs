@@ -40,8 +40,13 @@ namespace Godot
 			Quitting = false;
 			Borrar.Clear();
 			siguiente = null;
-			actual = ResourceLoader.Load<PackedScene>(path);
-			CurrentScene = actual.Instantiate<Node>();
+			Cargar(ResourceLoader.Load<PackedScene>(path));
+		}
+
+		void Cargar(PackedScene escena)
+		{
+			actual = escena;
+			CurrentScene = escena.Instantiate<Node>();
 			CurrentScene.Entrar();
 		}
 
@@ -56,10 +61,9 @@ namespace Godot
 			Borrar.Clear();
 			if (siguiente != null)
 			{
-				actual = siguiente;
+				var escena = siguiente;
 				siguiente = null;
-				CurrentScene = actual.Instantiate<Node>();
-				CurrentScene.Entrar();
+				Cargar(escena);
 			}
 		}
 
