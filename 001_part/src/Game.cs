@@ -104,7 +104,7 @@ public partial class Game : Node
 			{
 				pos = 4;
 			}
-			if(back == false)
+			if(back == false && pos != index)
 			{
 				aux.Visible= false;
 				index = pos;
@@ -155,7 +155,7 @@ public partial class Game : Node
 				back = true;
 			}
 		}
-		if(back == false)
+		if(back == false && pos != index)
 		{
 			aux.Visible = false;
 			index = pos;

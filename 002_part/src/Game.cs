@@ -174,7 +174,7 @@ public partial class Game : Node
 			case 9://---> Pantalla --> Lector-P
 				if (GetNode<LineEdit>("Control/4/InLector/Panel/LineEdit").Text.Equals(clavePuerta) && !PuertaAbierta)
 				{
-					if(itemSelected != null && itemSelected.Tipo != TipoItem.Tarjeta){
+					if(itemSelected == null || itemSelected.Tipo != TipoItem.Tarjeta){
 						fx.Stream = fxs[1];
 						fx.Play();
 						break;
@@ -205,7 +205,7 @@ public partial class Game : Node
 				}
 				break;
 			case 12://---> Cajon --> Tarjeta
-				if(itemSelected != null && itemSelected.Tipo != TipoItem.Destornillador){
+				if(itemSelected == null || itemSelected.Tipo != TipoItem.Destornillador){
 					fx.Stream = fxs[1];
 					fx.Play();
 				}else{
@@ -234,6 +234,7 @@ public partial class Game : Node
 				fx.Stream = fxs[4];
 				fx.Play();
 				GetNode<Label>("Control/3/Nota2/ClaveP").Text = clavePuerta;
+				tempAtras.Visible = false;
 				tempAtras = GetNode<Godot.Control>("Control/3/Nota2");
                 tempAtras.Visible = true;
 				break;

@@ -55,6 +55,9 @@ public class JuegoTests
 		t.Command("_on_r_pressed");
 		Assert.False(V("D/F").Visible);
 		Assert.Equal(2, Campo("index").GetValue(g));
+		t.Command("_on_r_pressed");
+		t.Command("_on_l_pressed");
+		Assert.True(V("CajaFuerte").Visible);
 		t.Command("_on_exit_finished");
 		Assert.IsType<Final>(t.CurrentScene);
 	}

@@ -154,6 +154,7 @@ public class JuegoTests
 		Assert.True(Visible("Control/3/Nota1"));
 		t.Command("_on_buttonElement_pressed 15");
 		Assert.True(Visible("Control/3/Nota2"));
+		Assert.False(Visible("Control/3/Nota1"));
 		var clave = V<Label>("Control/3/Nota2/ClaveP").Text;
 
 		t.Command("_on_buttonItem_pressed 10");
@@ -171,6 +172,9 @@ public class JuegoTests
 		t.Command("type Control/4/InLector/Panel/LineEdit " + clave);
 		t.Command("_on_buttonElement_pressed 9");
 		Sono(g.fxs[1]);
+		Assert.True(Visible("Control/4/InLector"));
+		t.Command("press Control/Items/Grid/Item/Click");
+		t.Command("_on_buttonElement_pressed 9");
 		Assert.True(Visible("Control/4/InLector"));
 		t.Command("press Control/Items/Grid/Item2/Click");
 		t.Command("_on_buttonElement_pressed 9");
