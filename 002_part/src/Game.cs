@@ -248,12 +248,12 @@ public partial class Game : Node
 	{
 		switch (i)
 		{
-			case 3://---> Llave
+			case (int)TipoItem.LlaveCajaF://---> Llave
 				GetNode("Control/1/CajaFuerte/2/Llave").QueueFree();
 				fx.Stream = fxs[5];
 				fx.Play();
 				break;
-			case 10://---> FondoV --> Tarjeta
+			case (int)TipoItem.Tarjeta://---> FondoV --> Tarjeta
 				fx.Stream = fxs[4];
 				fx.Play();
 				GetNode("Control/2/FondoV/Tarjeta").QueueFree();
