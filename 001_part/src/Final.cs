@@ -7,7 +7,7 @@ using Godot;
 public partial class Final : Control
 {
 	/// <summary>
-	/// Declared here but not read by the shown code.
+	/// Declared here but not read.
 	/// </summary>
 	double tiempoFinal;
 

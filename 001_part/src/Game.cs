@@ -233,8 +233,7 @@ public partial class Game : Node
 			}
 			if(i==3)
 			{
-				// With 1239 the code resets to 1, so later keys continue from that prefix, for
-				// example 1,2,0 then 3 gives 1201+3 is not reached; 120 then key 3 gives 123.
+				// With 1239 the code resets to 1, so later keys continue from that prefix.
 				if(claveCajaF==1239)
 				{
 					N[2].GetNode<AnimationPlayer>("Frente/Flappy/txF6/F6").Play("F6");
